@@ -385,7 +385,7 @@ namespace ActorX_Toolkit
 
         internal static String vectorString(Vector3D v)
         {
-            return v.X + ", " + v.Y + ", " + v.Z;
+            return (float)v.X + ", " + (float)v.Y + ", " + (float)v.Z;
         }
 
         // Reads DataCount records; each starts DataSize bytes after the one before it

@@ -34,7 +34,7 @@ namespace ActorX_Toolkit
             addChunk(chunksTree.Nodes, actx.influencesHeader, actx.influencesData);
 
             if (actx.info.uvSetsCount > 1)
-                addChunk(chunksTree.Nodes, actx.extraUVsHeader, Array.ConvertAll(actx.extraUVsData, uv => "U: " + uv.X + "  V: " + uv.Y));
+                addChunk(chunksTree.Nodes, actx.extraUVsHeader, Array.ConvertAll(actx.extraUVsData, uv => "U: " + (float)uv.X + "  V: " + (float)uv.Y));
 
             chunksTree.EndUpdate();
         }
