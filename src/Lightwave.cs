@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using System.Text;
 
 namespace ActorX_Toolkit
@@ -105,7 +107,7 @@ namespace ActorX_Toolkit
             // Fill weights lists
             for (int w = 0; w < wdgCnt; w++)
             {
-                int pntIndex = (int)axFile.wedgesData[w].PointIndex;
+                int pntIndex = axFile.info.areWedges32bit ? axFile.wedges32Data[w].PointIndex : (int)axFile.wedgesData[w].PointIndex;
 
                 int infCnt = pntInfluences[pntIndex] != null ? pntInfluences[pntIndex].Count : 0;
 
@@ -122,7 +124,7 @@ namespace ActorX_Toolkit
             for (int i = 0; i < bonesCnt; i++)
             {
                 LWBones[i].WeightsCnt = LWBones[i].PointsIdex.Count;
-                LWBones[i].ChunkSize += LWBones[i].WeightsCnt * 6;
+                LWBones[i].ChunkSize += LWBones[i].PointsIdex.Sum(p => vxSize(p) + 4);
             }
 
             //**** WRITE FILE ****//
@@ -171,7 +173,7 @@ namespace ActorX_Toolkit
             }
             
             writeData("ID4", "VMAP", writer);
-            writeData("U4", (uint)(14 + 10 * wdgCnt), writer);
+            writeData("U4", (uint)(14 + 8 * wdgCnt + Enumerable.Range(0, wdgCnt).Sum(vxSize)), writer);
             writeData("ID4", "TXUV", writer);
             writeData("U2", (ushort)2, writer);
             writeData("S0", "Texture", writer);
@@ -180,7 +182,7 @@ namespace ActorX_Toolkit
             {
                 for (int i = 0; i < wdgCnt; i++)
                 {
-                    writeData("U2", (ushort)i, writer);
+                    writeData("VX", i, writer);
                     writeData("F4", (float)axFile.wedges32Data[i].U, writer);
                     writeData("F4", (float)(1.0 - axFile.wedges32Data[i].V), writer);
                 }
@@ -189,7 +191,7 @@ namespace ActorX_Toolkit
             {
                 for (int i = 0; i < wdgCnt; i++)
                 {
-                    writeData("U2", (ushort)i, writer);
+                    writeData("VX", i, writer);
                     writeData("F4", (float)axFile.wedgesData[i].U, writer);
                     writeData("F4", (float)(1.0 - axFile.wedgesData[i].V), writer);
                 }
@@ -198,14 +200,14 @@ namespace ActorX_Toolkit
             if (axFile.info.uvSetsCount > 1)
             {
                 writeData("ID4", "VMAP", writer);
-                writeData("U4", (uint)(16 + 10 * wdgCnt), writer);
+                writeData("U4", (uint)(16 + 8 * wdgCnt + Enumerable.Range(0, wdgCnt).Sum(vxSize)), writer);
                 writeData("ID4", "TXUV", writer);
                 writeData("U2", (ushort)2, writer);
                 writeData("S0", "Texture2", writer);
 
                 for (int i = 0; i < wdgCnt; i++)
                 {
-                    writeData("U2", (ushort)i, writer);
+                    writeData("VX", i, writer);
                     writeData("F4", (float)axFile.extraUVsData[i].X, writer);
                     writeData("F4", (float)(1.0 - axFile.extraUVsData[i].Y), writer);
                 }
@@ -226,14 +228,14 @@ namespace ActorX_Toolkit
                     int weightsCounter = bone.WeightsCnt;
                     for (int j = 0; j < weightsCounter; j++)
                     {
-                        writeData("U2", (ushort)bone.PointsIdex[j], writer);
+                        writeData("VX", bone.PointsIdex[j], writer);
                         writeData("F4", (float)bone.Weights[j], writer);
                     }
                 }
             }            
 	        
 	        writeData("ID4", "POLS", writer);
-            writeData("U4", (uint)(4 + 8 * polyCnt), writer);
+            writeData("U4", (uint)(4 + (axFile.info.areFaces32bit ? axFile.faces32Data.Sum(f => 2 + f.WedgeIndex.Sum(vxSize)) : axFile.facesData.Sum(f => 2 + f.WedgeIndex.Sum(x => vxSize(x))))), writer);
 	        writeData("ID4", "FACE", writer);
 
             if (axFile.info.areFaces32bit)
@@ -241,9 +243,9 @@ namespace ActorX_Toolkit
                 for (int i = 0; i < polyCnt; i++)
                 {
                     writeData("U2", (ushort)3, writer);
-                    writeData("U2", (ushort)axFile.faces32Data[i].WedgeIndex[0], writer);
-                    writeData("U2", (ushort)axFile.faces32Data[i].WedgeIndex[1], writer);
-                    writeData("U2", (ushort)axFile.faces32Data[i].WedgeIndex[2], writer);
+                    writeData("VX", axFile.faces32Data[i].WedgeIndex[0], writer);
+                    writeData("VX", axFile.faces32Data[i].WedgeIndex[1], writer);
+                    writeData("VX", axFile.faces32Data[i].WedgeIndex[2], writer);
                 }
             }
             else
@@ -251,14 +253,14 @@ namespace ActorX_Toolkit
                 for (int i = 0; i < polyCnt; i++)
                 {
                     writeData("U2", (ushort)3, writer);
-                    writeData("U2", axFile.facesData[i].WedgeIndex[0], writer);
-                    writeData("U2", axFile.facesData[i].WedgeIndex[1], writer);
-                    writeData("U2", axFile.facesData[i].WedgeIndex[2], writer);
+                    writeData("VX", (int)axFile.facesData[i].WedgeIndex[0], writer);
+                    writeData("VX", (int)axFile.facesData[i].WedgeIndex[1], writer);
+                    writeData("VX", (int)axFile.facesData[i].WedgeIndex[2], writer);
                 }
             }
 
             writeData("ID4", "PTAG", writer);
-            writeData("U4", (uint)(4 + 4 * polyCnt), writer);
+            writeData("U4", (uint)(4 + 2 * polyCnt + Enumerable.Range(0, polyCnt).Sum(vxSize)), writer);
             writeData("ID4", "SURF", writer);
             
             // Write faces material indices
@@ -266,7 +268,7 @@ namespace ActorX_Toolkit
             {
                 for (int i = 0; i < polyCnt; i++)
                 {
-                    writeData("U2", (ushort)i, writer);
+                    writeData("VX", i, writer);
                     writeData("U2", (ushort)axFile.faces32Data[i].MatIndex, writer);
                 }
             }
@@ -274,7 +276,7 @@ namespace ActorX_Toolkit
             {
                 for (int i = 0; i < polyCnt; i++)
                 {
-                    writeData("U2", (ushort)i, writer);
+                    writeData("VX", i, writer);
                     writeData("U2", (ushort)axFile.facesData[i].MatIndex, writer);
                 }
             }
@@ -344,42 +346,42 @@ namespace ActorX_Toolkit
                 file.WriteLine("Channel 0");
                 file.WriteLine("{ Envelope");
                 file.WriteLine("  1");
-                file.WriteLine("  Key " + bone.BonePos.Position.X + " 0 0 0 0 0 0 0 0");
+                file.WriteLine("  Key " + bone.BonePos.Position.X.ToString(CultureInfo.InvariantCulture) + " 0 0 0 0 0 0 0 0");
                 file.WriteLine("  Behaviors 1 1");
                 file.WriteLine("}");
 
                 file.WriteLine("Channel 1");
                 file.WriteLine("{ Envelope");
                 file.WriteLine("  1");
-                file.WriteLine("  Key " + bone.BonePos.Position.Y + " 0 0 0 0 0 0 0 0");
+                file.WriteLine("  Key " + bone.BonePos.Position.Y.ToString(CultureInfo.InvariantCulture) + " 0 0 0 0 0 0 0 0");
                 file.WriteLine("  Behaviors 1 1");
                 file.WriteLine("}");
 
                 file.WriteLine("Channel 2");
                 file.WriteLine("{ Envelope");
                 file.WriteLine("  1");
-                file.WriteLine("  Key " + bone.BonePos.Position.Z + " 0 0 0 0 0 0 0 0");
+                file.WriteLine("  Key " + bone.BonePos.Position.Z.ToString(CultureInfo.InvariantCulture) + " 0 0 0 0 0 0 0 0");
                 file.WriteLine("  Behaviors 1 1");
                 file.WriteLine("}");
 
                 file.WriteLine("Channel 3");
                 file.WriteLine("{ Envelope");
                 file.WriteLine("  1");
-                file.WriteLine("  Key " + rot[0] + " 0 0 0 0 0 0 0 0");
+                file.WriteLine("  Key " + rot[0].ToString(CultureInfo.InvariantCulture) + " 0 0 0 0 0 0 0 0");
                 file.WriteLine("  Behaviors 1 1");
                 file.WriteLine("}");
 
                 file.WriteLine("Channel 4");
                 file.WriteLine("{ Envelope");
                 file.WriteLine("  1");
-                file.WriteLine("  Key " + rot[1] + " 0 0 0 0 0 0 0 0");
+                file.WriteLine("  Key " + rot[1].ToString(CultureInfo.InvariantCulture) + " 0 0 0 0 0 0 0 0");
                 file.WriteLine("  Behaviors 1 1");
                 file.WriteLine("}");
 
                 file.WriteLine("Channel 5");
                 file.WriteLine("{ Envelope");
                 file.WriteLine("  1");
-                file.WriteLine("  Key " + rot[2] + " 0 0 0 0 0 0 0 0");
+                file.WriteLine("  Key " + rot[2].ToString(CultureInfo.InvariantCulture) + " 0 0 0 0 0 0 0 0");
                 file.WriteLine("  Behaviors 1 1");
                 file.WriteLine("}");
 
@@ -460,6 +462,12 @@ namespace ActorX_Toolkit
                     Array.Reverse(fval);
                     bw.Write(fval);
                     break;
+                case "VX":
+                    if ((int)data < 0xFF00)
+                        writeData("U2", (ushort)(int)data, bw);
+                    else
+                        writeData("U4", 0xFF000000u | (uint)(int)data, bw);
+                    break;
                 case "S0":
                     byte[] str = Encoding.ASCII.GetBytes((String)data);
                     byte[] empty = new byte[stringSize((String)data)];
@@ -467,6 +475,11 @@ namespace ActorX_Toolkit
                     bw.Write(empty);
                     break;
             }
+        }
+
+        private int vxSize(int index)
+        {
+            return index < 0xFF00 ? 2 : 4;
         }
 
         private int stringSize(String str)

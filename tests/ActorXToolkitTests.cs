@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -14,8 +16,8 @@ namespace ActorX_Toolkit.Tests
     {
         private readonly String dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "actorx-" + Guid.NewGuid())).FullName;
 
-        // A model: 3 points, 4 wedges, 2 faces, 2 materials, an unknown chunk, 3 bones in a chain, 3 weights
-        private String makePsk(bool faces32, bool extraUVs)
+        // A model: 3 points, 4 wedges (or more), 2 faces on the last wedges, 2 materials, an unknown chunk, 3 bones in a chain, 3 weights
+        private String makePsk(bool faces32, bool extraUVs, int wedges = 4)
         {
             String path = Path.Combine(dir, "model.psk");
             using (BinaryWriter w = new BinaryWriter(File.Create(path)))
@@ -23,12 +25,12 @@ namespace ActorX_Toolkit.Tests
                 chunk(w, "ACTRHEAD", 0, 0);
                 chunk(w, "PNTS0000", 12, 3);
                 for (int i = 0; i < 3; i++) { w.Write(i * 100f); w.Write(1f); w.Write(2f); }
-                chunk(w, "VTXW0000", 16, 4);
-                for (int i = 0; i < 4; i++) { w.Write((int)(i % 3)); w.Write(0.25f * i); w.Write(0.5f); w.Write(0); }
+                chunk(w, "VTXW0000", 16, wedges);
+                for (int i = 0; i < wedges; i++) { w.Write((int)(i % 3)); w.Write(0.25f * i); w.Write(0.5f); w.Write(0); }
                 chunk(w, faces32 ? "FACE3200" : "FACE0000", faces32 ? 18 : 12, 2);
                 for (int f = 0; f < 2; f++)
                 {
-                    for (int c = 0; c < 3; c++) { if (faces32) w.Write(f + c); else w.Write((ushort)(f + c)); }
+                    for (int c = 0; c < 3; c++) { if (faces32) w.Write(wedges - 4 + f + c); else w.Write((ushort)(wedges - 4 + f + c)); }
                     w.Write((byte)f); w.Write((byte)0); w.Write(0);
                 }
                 chunk(w, "MATT0000", 88, 2);
@@ -41,8 +43,8 @@ namespace ActorX_Toolkit.Tests
                 for (int i = 0; i < 3; i++) { w.Write(1f); w.Write(i); w.Write(i); }
                 if (extraUVs)
                 {
-                    chunk(w, "EXTRAUVS0", 8, 4);
-                    for (int i = 0; i < 4; i++) { w.Write(0.1f * i); w.Write(0.75f); }
+                    chunk(w, "EXTRAUVS0", 8, wedges);
+                    for (int i = 0; i < wedges; i++) { w.Write(0.1f * i); w.Write(0.75f); }
                 }
             }
             return path;
@@ -132,9 +134,10 @@ namespace ActorX_Toolkit.Tests
         [Theory]
         [InlineData(false, false)]
         [InlineData(true, true)]
-        public void ConverterWritesLwoBesideModel(bool faces32, bool extraUVs)
+        [InlineData(true, false, 65540)]
+        public void ConverterWritesLwoBesideModel(bool faces32, bool extraUVs, int wedges = 4)
         {
-            ActorX actx = load(makePsk(faces32, extraUVs));
+            ActorX actx = load(makePsk(faces32, extraUVs, wedges));
             new Lightwave().exportLWO(actx);
 
             byte[] lwo = File.ReadAllBytes(Path.Combine(dir, "model.lwo"));
@@ -148,17 +151,34 @@ namespace ActorX_Toolkit.Tests
                 chunks.Add(new KeyValuePair<String, int>(Encoding.ASCII.GetString(lwo, at, 4), at + 8));
             Func<String, int> data = id => chunks.First(c => c.Key == id).Value;
 
-            Assert.Equal(12u * 4, u4(data("PNTS") - 4));
+            Assert.Equal(12u * (uint)wedges, u4(data("PNTS") - 4));
             Assert.Equal(new[] { 1f, 0.02f, 0.01f }, new[] { f4(data("PNTS") + 12), f4(data("PNTS") + 16), f4(data("PNTS") + 20) });
-            Assert.Equal(4u + 8 * 2, u4(data("POLS") - 4));
-            Assert.Equal(0x00030001u, u4(data("POLS") + 12));
-            Assert.Equal(0x00020003u, u4(data("POLS") + 16));
+            if (wedges > 0xFF00) // indices past 0xFF00 take four bytes, 0xFF and 24 bits
+                Assert.Equal(new uint[] { 4 + 14 * 2, 0xFF010001, 0xFF010002, 0xFF010003 },
+                             new[] { u4(data("POLS") - 4), u4(data("POLS") + 20), u4(data("POLS") + 24), u4(data("POLS") + 28) });
+            else
+                Assert.Equal(new uint[] { 4 + 8 * 2, 0x00030001, 0x00020003 }, new[] { u4(data("POLS") - 4), u4(data("POLS") + 12), u4(data("POLS") + 16) });
             Assert.Equal("Skin\0\0Cloth\0", Encoding.ASCII.GetString(lwo, data("TAGS"), 12));
 
             List<String> vmaps = chunks.Where(c => c.Key == "VMAP").Select(c => Encoding.ASCII.GetString(lwo, c.Value, 4)).ToList();
             Assert.Equal(extraUVs ? 2 : 1, vmaps.Count(v => v == "TXUV"));
             Assert.Equal(3, vmaps.Count(v => v == "WGHT"));
             Assert.Equal(2, chunks.Count(c => c.Key == "SURF"));
+        }
+
+        [Fact]
+        public void SceneKeysKeepDecimalPointUnderCommaCulture()
+        {
+            ActorX actx = load(makePsk(false, false));
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try { new Lightwave().exportLWS(actx, actx); }
+            finally { Thread.CurrentThread.CurrentCulture = culture; }
+
+            String[] keys = File.ReadAllLines(Path.Combine(dir, "model.lws")).Where(l => l.StartsWith("  Key ")).ToArray();
+            Assert.Equal(18, keys.Length);
+            Assert.Contains(keys, k => k.Contains("."));
+            Assert.DoesNotContain(keys, k => k.Contains(","));
         }
 
         [Fact]
