@@ -107,7 +107,7 @@ namespace ActorX_Toolkit
             // Fill weights lists
             for (int w = 0; w < wdgCnt; w++)
             {
-                int pntIndex = axFile.info.areWedges32bit ? axFile.wedges32Data[w].PointIndex : (int)axFile.wedgesData[w].PointIndex;
+                int pntIndex = axFile.info.areWedges32bit ? axFile.wedges32Data[w].PointIndex : axFile.wedgesData[w].PointIndex;
 
                 int infCnt = pntInfluences[pntIndex] != null ? pntInfluences[pntIndex].Count : 0;
 
@@ -166,9 +166,9 @@ namespace ActorX_Toolkit
             {
                 for (int i = 0; i < wdgCnt; i++)
                 {
-                    writeData("F4", (float)(axFile.pointsData[(int)axFile.wedgesData[i].PointIndex].Point.X * axScale), writer);
-                    writeData("F4", (float)(axFile.pointsData[(int)axFile.wedgesData[i].PointIndex].Point.Z * axScale), writer);
-                    writeData("F4", (float)(axFile.pointsData[(int)axFile.wedgesData[i].PointIndex].Point.Y * axScale), writer);
+                    writeData("F4", (float)(axFile.pointsData[axFile.wedgesData[i].PointIndex].Point.X * axScale), writer);
+                    writeData("F4", (float)(axFile.pointsData[axFile.wedgesData[i].PointIndex].Point.Z * axScale), writer);
+                    writeData("F4", (float)(axFile.pointsData[axFile.wedgesData[i].PointIndex].Point.Y * axScale), writer);
                 }
             }
             
@@ -183,7 +183,7 @@ namespace ActorX_Toolkit
                 for (int i = 0; i < wdgCnt; i++)
                 {
                     writeData("VX", i, writer);
-                    writeData("F4", (float)axFile.wedges32Data[i].U, writer);
+                    writeData("F4", axFile.wedges32Data[i].U, writer);
                     writeData("F4", (float)(1.0 - axFile.wedges32Data[i].V), writer);
                 }
             }
@@ -192,7 +192,7 @@ namespace ActorX_Toolkit
                 for (int i = 0; i < wdgCnt; i++)
                 {
                     writeData("VX", i, writer);
-                    writeData("F4", (float)axFile.wedgesData[i].U, writer);
+                    writeData("F4", axFile.wedgesData[i].U, writer);
                     writeData("F4", (float)(1.0 - axFile.wedgesData[i].V), writer);
                 }
             }
@@ -225,11 +225,10 @@ namespace ActorX_Toolkit
                     writeData("U2", (ushort)1, writer);
                     writeData("S0", bone.Name, writer);
 
-                    int weightsCounter = bone.WeightsCnt;
-                    for (int j = 0; j < weightsCounter; j++)
+                    for (int j = 0; j < bone.WeightsCnt; j++)
                     {
                         writeData("VX", bone.PointsIdex[j], writer);
-                        writeData("F4", (float)bone.Weights[j], writer);
+                        writeData("F4", bone.Weights[j], writer);
                     }
                 }
             }            
@@ -338,7 +337,7 @@ namespace ActorX_Toolkit
 
                 file.WriteLine("BoneWeightMapName " + pskFile.bonesData[i].Name);
                 file.WriteLine("BoneWeightMapOnly 1");
-                file.WriteLine("BoneType " + (int)1);
+                file.WriteLine("BoneType " + 1);
                 file.WriteLine("");
                 file.WriteLine("BoneMotion");
                 file.WriteLine("NumChannels 9");

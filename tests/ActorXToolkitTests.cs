@@ -26,7 +26,7 @@ namespace ActorX_Toolkit.Tests
                 chunk(w, "PNTS0000", 12, 3);
                 for (int i = 0; i < 3; i++) { w.Write(i * 100f); w.Write(1f); w.Write(2f); }
                 chunk(w, "VTXW0000", 16, wedges);
-                for (int i = 0; i < wedges; i++) { w.Write((int)(i % 3)); w.Write(0.25f * i); w.Write(0.5f); w.Write(0); }
+                for (int i = 0; i < wedges; i++) { w.Write(i % 3); w.Write(0.25f * i); w.Write(0.5f); w.Write(0); }
                 chunk(w, faces32 ? "FACE3200" : "FACE0000", faces32 ? 18 : 12, 2);
                 for (int f = 0; f < 2; f++)
                 {
