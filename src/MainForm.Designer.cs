@@ -33,7 +33,7 @@ namespace ActorX_Toolkit {
             this.mirrorAnimationsBtn = new System.Windows.Forms.Button();
             this.ueviewerLauncherBtn = new System.Windows.Forms.Button();
             this.deleteBonesBtn = new System.Windows.Forms.Button();
-            this.button1 = new System.Windows.Forms.Button();
+            this.bindPoseToPsaBtn = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // fullFileInfoBtn
@@ -128,22 +128,22 @@ namespace ActorX_Toolkit {
             this.deleteBonesBtn.UseVisualStyleBackColor = true;
             this.deleteBonesBtn.Click += new System.EventHandler(this.deleteBonesBtn_Click);
             // 
-            // button1
+            // bindPoseToPsaBtn
             // 
-            this.button1.Enabled = false;
-            this.button1.Location = new System.Drawing.Point(12, 244);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(240, 23);
-            this.button1.TabIndex = 11;
-            this.button1.Text = "Bind Pose To PSA...";
-            this.button1.UseVisualStyleBackColor = true;
+            this.bindPoseToPsaBtn.Enabled = false;
+            this.bindPoseToPsaBtn.Location = new System.Drawing.Point(12, 244);
+            this.bindPoseToPsaBtn.Name = "bindPoseToPsaBtn";
+            this.bindPoseToPsaBtn.Size = new System.Drawing.Size(240, 23);
+            this.bindPoseToPsaBtn.TabIndex = 11;
+            this.bindPoseToPsaBtn.Text = "Bind Pose To PSA...";
+            this.bindPoseToPsaBtn.UseVisualStyleBackColor = true;
             // 
             // MainForm
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(264, 327);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.bindPoseToPsaBtn);
             this.Controls.Add(this.deleteBonesBtn);
             this.Controls.Add(this.ueviewerLauncherBtn);
             this.Controls.Add(this.mirrorAnimationsBtn);
@@ -174,6 +174,6 @@ namespace ActorX_Toolkit {
         private System.Windows.Forms.Button mirrorAnimationsBtn;
         private System.Windows.Forms.Button ueviewerLauncherBtn;
         private System.Windows.Forms.Button deleteBonesBtn;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button bindPoseToPsaBtn;
     }
 }
