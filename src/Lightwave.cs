@@ -462,7 +462,7 @@ namespace ActorX_Toolkit
                     bw.Write(fval);
                     break;
                 case "VX":
-                    if ((int)data < 0xFF00)
+                    if (vxSize((int)data) == 2)
                         writeData("U2", (ushort)(int)data, bw);
                     else
                         writeData("U4", 0xFF000000u | (uint)(int)data, bw);
